@@ -1,3 +1,4 @@
+using System.Text;
 using System.Windows;
 
 namespace jp.go.ixromex.Tools
@@ -7,5 +8,12 @@ namespace jp.go.ixromex.Tools
     /// </summary>
     public partial class App : Application
     {
+        /// <summary>
+        /// Const.SHIFT_JIS が使えるように、起動時にコードページのエンコーディングを登録します。
+        /// </summary>
+        static App()
+        {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        }
     }
 }

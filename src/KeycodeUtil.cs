@@ -20,7 +20,7 @@ namespace jp.go.ixromex.Tools
             switch (keycode.Length)
             {
                 case 5:
-                    return keycode.Substring(0, 3);
+                    return keycode.Substring(0, 2);
                 case 9:
                     return keycode.Substring(0, 5);
                 case 11:

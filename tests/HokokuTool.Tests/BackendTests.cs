@@ -199,6 +199,13 @@ namespace jp.go.ixromex.Tools.Tests
         }
 
         [Fact]
+        public void GetParentsClimbsToThePrefectureCode()
+        {
+            // InputEventBase checks and unchecks these parent rows when a row is edited.
+            Assert.Equal(new[] { "131010001", "13101", "13" }, KeycodeUtil.getParents("13101000101"));
+        }
+
+        [Fact]
         public void CheckHojinNoTakesThirteenHalfWidthDigits()
         {
             Assert.True(Backend.CheckHojinNo(HOJIN_NO));

@@ -75,17 +75,17 @@ namespace jp.go.ixromex.Tools
         /// <returns>true：エラーなし　false：エラー</returns>
         private bool Validate()
         {
-            string shodanNo = HojinNo.Text;
+            string hojinNo = HojinNo.Text;
             // Converts full-width characters to half-width using the Japanese locale 1041, so a
             // number typed with full-width digits is checked and stored in half-width form.
-            shodanNo = Microsoft.VisualBasic.Strings.StrConv(shodanNo, Microsoft.VisualBasic.VbStrConv.Narrow, 1041);
+            hojinNo = Microsoft.VisualBasic.Strings.StrConv(hojinNo, Microsoft.VisualBasic.VbStrConv.Narrow, 1041);
 
-            bool isValid = Backend.CheckHojinNo(shodanNo);
+            bool isValid = Backend.CheckHojinNo(hojinNo);
             if (isValid)
             {
                 // Writes the normalized half-width text back into the box before pushing it to the
                 // source, so the stored value is the converted one.
-                HojinNo.Text = shodanNo;
+                HojinNo.Text = hojinNo;
                 // The binding uses UpdateSourceTrigger=Explicit, so the number reaches the setting
                 // only here, after it passes the check; invalid input never changes the bound
                 // HojinNo.
@@ -101,10 +101,10 @@ namespace jp.go.ixromex.Tools
         /// <param name="e">イベント発生時の情報</param>
         private void ConfigDialog_Loaded(object sender, RoutedEventArgs e)
         {
-            var outputSetting = (ToolSetting)this.DataContext;
+            var setting = (ToolSetting)this.DataContext;
             // Records the mode as shown at open time; it must run before OK so the change
             // confirmation has a baseline.
-            _beforeMode = outputSetting.Mode;
+            _beforeMode = setting.Mode;
         }
     }
 }

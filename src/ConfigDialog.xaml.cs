@@ -44,7 +44,7 @@ namespace jp.go.ixromex.Tools
             //入力値検証
             if (!Validate())
             {
-                MessageBox.Show("法人番号は半角数字13桁で入力してください｡", "",MessageBoxButton.OK,MessageBoxImage.Warning);
+                MessageBox.Show(Const.ERROR_MESSAGE_HOJIN_NO, "",MessageBoxButton.OK,MessageBoxImage.Warning);
                 // Marks the click as handled and leaves DialogResult unset, so the dialog stays
                 // open for correction.
                 e.Handled = true;

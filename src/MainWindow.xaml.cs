@@ -32,7 +32,7 @@ namespace jp.go.ixromex.Tools {
             this.backend = Backend.GetBackend();
             // Startup stops with exit code 1 only when both files are missing; either one being
             // present lets construction continue.
-            if ( !File.Exists("backdata.sqlite3") && !File.Exists("machiaza.dat")) {
+            if ( !File.Exists(DBFILE) && !File.Exists(OUTPUT_FILE_NAME)) {
                 System.Environment.Exit(1);
             }
             this.toolSetting = this.backend.GetToolSetting();
@@ -583,9 +583,7 @@ namespace jp.go.ixromex.Tools {
             }
 
             var res = MessageBox.Show(this
-                                    , "入力済みの全てのデータが削除され、指定した提供区域データ(*.csv)で"
-                                    + "\n上書きを実施します。"
-                                    + "\n\n処理を実行してよろしいでしょうか？"
+                                    , QUESTION_MESSAGE_TORIKOMI
                                     , CSVREAD_MESSAGE_CAPTION[EnumCSVReadType.TORIKOMI]
                                     , MessageBoxButton.OKCancel
                                     , MessageBoxImage.Warning);
@@ -653,8 +651,7 @@ namespace jp.go.ixromex.Tools {
             }
 
             var res = MessageBox.Show(this
-                                    , "指定した提供区域データ(*.csv)を結合します。"
-                                    + "\n\n処理を実行してよろしいでしょうか？"
+                                    , QUESTION_MESSAGE_KETSUGO
                                     , CSVREAD_MESSAGE_CAPTION[EnumCSVReadType.KETSUGO]
                                     , MessageBoxButton.OKCancel
                                     , MessageBoxImage.Warning);

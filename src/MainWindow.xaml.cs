@@ -414,10 +414,7 @@ namespace jp.go.ixromex.Tools {
 
             //子階層分も更新　
             foreach (var item in this.teikyoKuikiItems.Where(x => x.Keycode.StartsWith(keycode) && x.KigoE.StartsWith(kigoe))) {
-                if(item is TeikyoKuikiItem) {
-                    var child = item as TeikyoKuikiItem;
-                    setter(child, value);
-                }
+                setter(item, value);
             }
         }
 

@@ -10,7 +10,7 @@ namespace jp.go.ixromex.Tools
     public partial class ConfigDialog : Window
     {
         /// <summary>
-        /// 指標B行になるかどうかを示す値を取得または設定します。
+        /// 施行日時点の項目が有効かどうかを示す値を取得または設定します。
         /// </summary>
         public bool IsSikoubiEnabled { get; set; }
         
@@ -20,7 +20,7 @@ namespace jp.go.ixromex.Tools
         bool _isConfigButtonClick { get; set; }
 
         /// <summary>
-        /// ツールの起動モードを取得または設定します。
+        /// ダイアログ表示時のツールの起動モードを取得または設定します。
         /// </summary>
         Const.ToolMode _beforeMode { get; set; }
 
@@ -51,7 +51,7 @@ namespace jp.go.ixromex.Tools
                 return;
             }
 
-            // 設定ボタンを押されて、起動モードが「業績連動指標なし」→「業績連動指標あり」となった場合、
+            // 設定ボタンを押されて、起動モードが変わった場合、
             // 確認画面を表示する。
             if (_isConfigButtonClick)
             {

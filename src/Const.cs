@@ -18,7 +18,7 @@ namespace jp.go.ixromex.Tools
         /// </summary>
         public const string HEADER_TEIKYO_KUIKI = "KEYCODE,KIGOE,FTTH_TEIKYO_FL,FTTH_KOSETSU_FL,FTTH_ICHINEN_FL,FTTH_SIKOU_TEIKYO_FL,FTTH_SIKOU_KOSETSU_FL,CATV_TEIKYO_FL,CATV_KOSETSU_FL,CATV_ICHINEN_FL,CATV_SIKOU_TEIKYO_FL,CATV_SIKOU_KOSETSU_FL,WIKO_TEIKYO_FL,WIKO_KOSETSU_FL,WIKO_ICHINEN_FL,WIKO_SIKOU_TEIKYO_FL,WIKO_SIKOU_KOSETSU_FL,OTHER,HOJIN_NO,JIGYOSHA_NAME";
         /// <summary>
-        /// 提供区域データのフラグ以外の項目数
+        /// 提供区域データの項目数
         /// </summary>
         public const int TEIKYO_KUIKI_COL_NUM = 20;
         public const string OUTPUT_FILE_NAME = "machiaza.dat";

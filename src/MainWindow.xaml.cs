@@ -43,12 +43,12 @@ namespace jp.go.ixromex.Tools {
                 this.ShowSetting(false); // 設定画面を表示
             }
 
-            // 設定値から管公モード取得し設定
+            // 設定値から民間事業者モードかどうかを取得し設定
             this.TeikyoKuikiControl.IsMinkan = this.toolSetting.Mode == ToolMode.MODE_MINKAN;
             // Kosetsu input is available only in MINKAN mode.
             this.TeikyoKuikiControl.IsKosetsuEnabled = this.TeikyoKuikiControl.IsMinkan;
 
-            // 設定値から首高Bモード取得し設定
+            // App.configから施行日時点の項目が有効かどうかを取得し設定
             this.TeikyoKuikiControl.IsSikoubiEnabled = Backend.GetAppConfigSikoubiEnable();
             // Sikoubi kosetsu needs both the app-config flag and MINKAN mode; ShowSetting repeats
             // the same rule after the mode changes.
@@ -241,7 +241,7 @@ namespace jp.go.ixromex.Tools {
 
 
         /// <summary>
-        /// 光 工設計のクリック
+        /// 公設のクリック
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
@@ -293,7 +293,7 @@ namespace jp.go.ixromex.Tools {
         }
 
         /// <summary>
-        /// 50％引き中...のクリック　首都高追加
+        /// 施行日時点で50%以下のクリック
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
@@ -318,7 +318,7 @@ namespace jp.go.ixromex.Tools {
         }
 
         /// <summary>
-        /// 首高工設計のクリック
+        /// 施行日時点での公設のクリック
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
@@ -346,7 +346,7 @@ namespace jp.go.ixromex.Tools {
         }
 
         /// <summary>
-        /// 提供可能・提供条件・光工設計・１年以内など
+        /// 提供可能・公設・１年以内など
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
@@ -473,7 +473,7 @@ namespace jp.go.ixromex.Tools {
             // First() throws InvalidOperationException when no row has a 5-character Keycode.
             this.TeikyoKuikiControl.StackPanel.ScrollIntoView(list.First());
 
-            //街区リスト作成
+            //市区町村リスト作成
             var cityNames = this.teikyoKuikiItems.Select(x => x.CityName).Distinct().ToList();
             // The leading empty entry stands for all cities in ShowMachiaza.
             cityNames.Insert(0, "");

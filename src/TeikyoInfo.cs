@@ -5,17 +5,17 @@ using System.ComponentModel;
 namespace jp.go.ixromex.Tools
 {
     /// <summary>
-    /// 定給情報を提供するクラスです。
+    /// 役務(FTTH、CATV、無線アクセス)ごとの提供情報を提供するクラスです。
     /// </summary>
     class TeikyoInfo : INotifyPropertyChanged
     {
         /// <summary>
-        /// クロージング側の「定給」が定給有の定給割合かどうかを示す値を取得または設定します。
+        /// 提供しているかどうかを示す値を取得または設定します。
         /// </summary>
         private bool isTeikyo;
         
         /// <summary>
-        /// クロージング側の「定給」が定給有の定給割合かどうかを示す値を取得または設定します。
+        /// 提供しているかどうかを示す値を取得または設定します。
         /// </summary>
         public bool IsTeikyo
         {
@@ -26,12 +26,12 @@ namespace jp.go.ixromex.Tools
         }
 
         /// <summary>
-        /// クロージング側の「定給」の定給利用割合を取得または設定します。
+        /// 提供割合を取得または設定します。
         /// </summary>
         private Const.EnumTeikyo teikyoWariai;
         
         /// <summary>
-        /// クロージング側の「定給」の定給利用割合を取得または設定します。
+        /// 提供割合を取得または設定します。
         /// </summary>
         public Const.EnumTeikyo TeikyoWariai
         {
@@ -42,12 +42,12 @@ namespace jp.go.ixromex.Tools
         }
         
         /// <summary>
-        /// 確定報酬が全額定給かどうかを示す値を取得または設定します。
+        /// 公設かどうかを示す値を取得または設定します。
         /// </summary>
         private bool isKosetsu;
         
         /// <summary>
-        /// 確定報酬が全額定給かどうかを示す値を取得または設定します。
+        /// 公設かどうかを示す値を取得または設定します。
         /// </summary>
         public bool IsKosetsu
         {
@@ -56,12 +56,12 @@ namespace jp.go.ixromex.Tools
         }
         
         /// <summary>
-        /// 契約期間が1年以下の定給連動型の確定報酬が選択されているかどうかを示す値を取得または設定します。
+        /// 一年以下が選択されているかどうかを示す値を取得または設定します。
         /// </summary>
         private bool isIchinenIka;
         
         /// <summary>
-        /// 契約期間が1年以下の定給連動型の確定報酬が選択されているかどうかを示す値を取得または設定します。
+        /// 一年以下が選択されているかどうかを示す値を取得または設定します。
         /// </summary>
         public bool IsIchinenIka
         {
@@ -70,12 +70,12 @@ namespace jp.go.ixromex.Tools
         }
         
         /// <summary>
-        /// 指標A及びBの加重平均値が50%以上の場合の確定報酬が選択されているかどうかを示す値を取得または設定します。
+        /// 施行日時点で提供が50%以下かどうかを示す値を取得または設定します。
         /// </summary>
         private bool isSikoubi50perIka;
         
         /// <summary>
-        /// 指標A及びBの加重平均値が50%以上の場合の確定報酬が選択されているかどうかを示す値を取得または設定します。
+        /// 施行日時点で提供が50%以下かどうかを示す値を取得または設定します。
         /// </summary>
         public bool IsSikoubi50perIka
         {
@@ -84,12 +84,12 @@ namespace jp.go.ixromex.Tools
         }
         
         /// <summary>
-        /// 業績連動指標が業績連動型の定給として追加されるかどうかを示す値を取得または設定します。
+        /// 施行日時点で公設かどうかを示す値を取得または設定します。
         /// </summary>
         private bool isSikoubiKousetsu;
         
         /// <summary>
-        /// 業績連動指標が業績連動型の定給として追加されるかどうかを示す値を取得または設定します。
+        /// 施行日時点で公設かどうかを示す値を取得または設定します。
         /// </summary>
         public bool IsSikoubiKousetsu
         {
